@@ -1,0 +1,59 @@
+using System.Collections;
+using UnityEngine;
+
+public class WaterSpawner : MonoBehaviour
+{
+    public Collider targetRB;
+    public Transform spawnPoint;
+    public GameObject waterPrefab;
+    public float spawnRate;
+
+    private bool spawnWater;
+
+    void Start()
+    {
+        targetRB = GameObject.Find("scoop").GetComponentInChildren<MeshCollider>();
+    }
+
+    IEnumerator SpawnWater()
+    {
+        // A second OnTriggerEnter before exit starts another coroutine, doubling the spawn rate.
+        spawnWater = true;
+        int spawned = 0;
+        Vector3 spawn = Vector3.zero;
+        print("Triggered, wait for a second");
+        
+        while (spawnWater)
+        {
+            spawn = spawnPoint.position;
+
+            Instantiate(waterPrefab, spawn, Quaternion.identity);
+            spawned++;
+
+            // spawnRate is the number of seconds between drops, not drops per second.
+            yield return new WaitForSeconds(spawnRate);
+        }
+    }
+
+    void OnTriggerEnter(Collider collider)
+    {
+        // Only the scoop's mesh collider starts and stops spawning.
+        if (collider == targetRB)
+        {
+            StartCoroutine(SpawnWater());
+        }
+    }
+
+    void OnTriggerExit(Collider collider)
+    {
+        if(collider == targetRB)
+        {
+            spawnWater = false;
+        }
+    }
+
+    void Update()
+    {
+
+    }
+}
