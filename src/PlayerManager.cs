@@ -102,9 +102,18 @@ public class PlayerManager : MonoBehaviour
         {
             Vector3 neckPositionInWorldSpace = GameObject.Find(JointType.SpineBase.ToString()).transform.position;
             
+            bottleToNeckDistance = Vector3.Distance(bottle.transform.position, GameObject.Find(JointType.Neck.ToString()).transform.position);
+
+            // Under 2 units (0.2 m) the bottle is at the mouth.
+            EffectManager.Instance.isDrinking = bottleToNeckDistance < 2f;
+            if (EffectManager.Instance.isDrinking)
+            {
+                SoundEffect.se.Drinks();
+            }
+
             // Beyond 4 units from the neck, the bottle aims straight up instead of relative to the
             // spine base.
-            if ( Vector3.Distance(bottle.transform.position, GameObject.Find(JointType.Neck.ToString()).transform.position) < 4f)
+            if ( bottleToNeckDistance < 4f)
             {
                 bottleDirection = bottle.transform.position - neckPositionInWorldSpace;
             }
