@@ -73,6 +73,7 @@ public class EffectManager : MonoBehaviour
             // minimums.
             blurAmount = minBlur;
             blackAmount = minBlackness;
+            endGame = false;
         }
     }
 
