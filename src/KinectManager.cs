@@ -208,6 +208,7 @@ public class KinectManager : MonoBehaviour
 
         var timer = 0f;
         difference = 0;
+        defaultHeadHeight = 0;
 
         var headObject = GameObject.Find(JointType.Head.ToString());
         var shoulderObject = GameObject.Find(JointType.SpineShoulder.ToString());
