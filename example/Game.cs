@@ -88,7 +88,7 @@ public static class Game
             sauna.MAX_TEMP = 1f;
             sauna.MIN_TEMP = 0.2f;
             sauna.WATER_COOL = 0.1f;
-            sauna.HEATING_VAL = 0.002f;
+            sauna.HEATING_VAL = 0.01f;
             sauna.BASESCORE = 100f;
             sauna.waterPs = waterPs;
             sauna.kiviTexture = new Texture();
