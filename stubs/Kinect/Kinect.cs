@@ -20,7 +20,6 @@ namespace Windows.Kinect
 
     public struct Joint
     {
-        public JointType JointType;
         public CameraSpacePoint Position;
     }
 
@@ -70,7 +69,7 @@ namespace Windows.Kinect
                 body.IsTracked = i == 0 && KinectSensor.seen.Count > 0;
                 body.Joints.Clear();
                 for (var joint = JointType.SpineBase; body.IsTracked && joint <= JointType.ThumbRight; joint++)
-                    body.Joints[joint] = new Joint { JointType = joint, Position = KinectSensor.seen.GetValueOrDefault(joint) };
+                    body.Joints[joint] = new Joint { Position = KinectSensor.seen.GetValueOrDefault(joint) };
             }
         }
 
