@@ -37,7 +37,7 @@ namespace UnityEngine
             Engine.Root((target as GameObject) ?? ((Component)target).gameObject).kept = true;
 
         public static T FindObjectOfType<T>() where T : Object =>
-            Engine.objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            Engine.Live<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
@@ -173,21 +173,21 @@ namespace UnityEngine
         {
             Input.down = Input.pressed;
             Input.pressed = new HashSet<KeyCode>();
-            foreach (var b in Behaviours().Where(b => !b.started))
+            foreach (var b in Live<MonoBehaviour>().Where(b => !b.started))
             {
                 b.started = true;
                 b.Send("Start");
             }
-            foreach (var b in Behaviours().Where(b => b.started)) b.Send("FixedUpdate");
+            foreach (var b in Live<MonoBehaviour>().Where(b => b.started)) b.Send("FixedUpdate");
             Physics.Step();
-            foreach (var b in Behaviours().Where(b => b.started)) b.Send("Update");
+            foreach (var b in Live<MonoBehaviour>().Where(b => b.started)) b.Send("Update");
             foreach (var r in routines.ToList())
             {
                 if (r.frame > frame || r.time > Time.time + 0.0001f) continue;
                 routines.Remove(r);
                 if (r.owner) Resume(r.owner, r.body);
             }
-            foreach (var b in Behaviours().Where(b => b.started && b.GetComponent<Animator>() != null)) b.Send("OnAnimatorIK");
+            foreach (var b in Live<MonoBehaviour>().Where(b => b.started && b.GetComponent<Animator>() != null)) b.Send("OnAnimatorIK");
             foreach (var o in doomed.ToList()) Kill(o);
             doomed.Clear();
             if (SceneManagement.SceneManager.next is int next)
@@ -209,17 +209,18 @@ namespace UnityEngine
             scenes[index]();
             building = false;
             Wake();
-            foreach (var b in Behaviours()) b.Send("OnLevelWasLoaded", index);
+            foreach (var b in Live<MonoBehaviour>()) b.Send("OnLevelWasLoaded", index);
         }
 
-        internal static List<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+        // The components of type T on live objects, in the order the objects went live.
+        internal static List<T> Live<T>() => objects.SelectMany(o => o.components).OfType<T>().ToList();
 
         internal static GameObject Root(GameObject o) => o.transform.parent == null ? o : Root(o.transform.parent.gameObject);
 
         internal static void Wake()
         {
             if (building) return;
-            foreach (var b in Behaviours().Where(b => !b.awoken))
+            foreach (var b in Live<MonoBehaviour>().Where(b => !b.awoken))
             {
                 b.awoken = true;
                 b.Send("Awake");

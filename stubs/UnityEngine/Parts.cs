@@ -88,8 +88,7 @@ namespace UnityEngine
     {
         public const int pixelWidth = 1920, pixelHeight = 1080;
 
-        public static Camera main => Engine.objects.Where(o => o.tag == "MainCamera")
-            .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.tag == "MainCamera");
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {

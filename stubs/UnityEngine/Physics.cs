@@ -48,13 +48,11 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>(), contacts = new HashSet<(Collider, Collider)>();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
-            Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0
+            Engine.Live<Collider>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0
                 && Vector3.Distance(position, c.ClosestPoint(position)) <= radius).ToArray();
 
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = -1) =>
             OverlapSphere(position, radius, layerMask).Length > 0;
-
-        static List<Collider> Colliders() => Engine.objects.SelectMany(o => o.components).OfType<Collider>().ToList();
 
         internal static void Reset()
         {
@@ -65,12 +63,12 @@ namespace UnityEngine
         // Moves the falling bodies, then tells both sides of each pair that meets, stays or parts.
         internal static void Step()
         {
-            foreach (var body in Engine.objects.SelectMany(o => o.components).OfType<Rigidbody>().Where(b => !b.isKinematic).ToList())
+            foreach (var body in Engine.Live<Rigidbody>().Where(b => !b.isKinematic))
             {
                 body.velocity += gravity * Time.fixedDeltaTime;
                 body.transform.position += body.velocity * Time.fixedDeltaTime;
             }
-            var colliders = Colliders();
+            var colliders = Engine.Live<Collider>();
             var nowTriggers = new HashSet<(Collider, Collider)>();
             var nowContacts = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
