@@ -50,13 +50,15 @@ public class PlayerManager : MonoBehaviour
     
     void Awake()
     {
-        // Each new instance takes over the static reference and persists across scene loads.
-        if (Instance != this)
+        // The first instance takes the static reference and persists across scene loads; a later
+        // one, from a reloaded scene, is destroyed.
+        if (Instance == null)
         {
             Instance = this;
             DontDestroyOnLoad(this);
             return;
         }
+        Destroy(gameObject);
 
     }
 

@@ -59,6 +59,15 @@ public class PlayerTests
         Assert.Equal(0, Engine.scene);
         Assert.True(manager.cameraObject);
         Assert.Same(manager, PlayerManager.Instance);
+
+        // A start scene that holds a manager of its own: the reloaded one goes, with no second camera.
+        var start = Engine.scenes[0];
+        var prefab = GameObject.Find("GenerateManager").GetComponent<GenerateManager>().managerPrefab;
+        Engine.scenes[0] = () => { start(); GameObject.Instantiate(prefab); };
+        Engine.Press(KeyCode.Escape);
+        Engine.Run(0.1f);
+        Assert.Single(GameObject.FindGameObjectsWithTag("MainCamera"));
+        Assert.Same(manager, PlayerManager.Instance);
     }
 
     [Fact]

@@ -117,6 +117,8 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
 
+        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
+
         // Messages are found by name at any access level; what they throw is logged, as Unity does.
         internal void Send(string message, params object[] args)
         {
@@ -141,13 +143,15 @@ namespace UnityEngine
     {
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Object> doomed = new List<Object>();
-        static List<(MonoBehaviour owner, IEnumerator body, int frame, float time)> routines = new List<(MonoBehaviour, IEnumerator, int, float)>();
+        internal static List<(MonoBehaviour owner, IEnumerator body, int frame, float time)> routines = new List<(MonoBehaviour, IEnumerator, int, float)>();
         public static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         public static int scene, frame;
         static bool building;
 
+        // Objects of an earlier game are destroyed, so that statics pointing at them equal null.
         public static void Reset()
         {
+            objects.ForEach(o => o.destroyed = true);
             objects.Clear();
             doomed.Clear();
             routines.Clear();
@@ -173,7 +177,8 @@ namespace UnityEngine
         {
             Input.down = Input.pressed;
             Input.pressed = new HashSet<KeyCode>();
-            foreach (var b in Live<MonoBehaviour>().Where(b => !b.started))
+            // An object destroyed before its first frame is not started.
+            foreach (var b in Live<MonoBehaviour>().Where(b => !b.started && !doomed.Contains(b.gameObject)))
             {
                 b.started = true;
                 b.Send("Start");
