@@ -17,7 +17,6 @@ public class WaterSpawner : MonoBehaviour
 
     IEnumerator SpawnWater()
     {
-        // A second OnTriggerEnter before exit starts another coroutine, doubling the spawn rate.
         spawnWater = true;
         int spawned = 0;
         Vector3 spawn = Vector3.zero;
@@ -40,6 +39,8 @@ public class WaterSpawner : MonoBehaviour
         // Only the scoop's mesh collider starts and stops spawning.
         if (collider == targetRB)
         {
+            // One pour at a time: a coroutine left by an earlier enter stops first.
+            StopAllCoroutines();
             StartCoroutine(SpawnWater());
         }
     }

@@ -6,17 +6,19 @@ using Xunit;
 
 public class SaunaTests
 {
-    // Every drop seen over that time; each must first be seen at the spawn point.
+    // Every new drop seen over that time; each must first be seen at the spawn point.
     static HashSet<GameObject> DropsOver(float seconds)
     {
         var spawnPoint = GameObject.Find("SpawnPoint").transform.position;
-        var seen = new HashSet<GameObject>();
+        var before = GameObject.FindGameObjectsWithTag("Water");
+        var seen = new HashSet<GameObject>(before);
         for (int i = 0; i < seconds / Time.deltaTime; i++)
         {
             Engine.Frame();
             foreach (var drop in GameObject.FindGameObjectsWithTag("Water"))
                 if (seen.Add(drop)) Play.Near(spawnPoint, drop.transform.position);
         }
+        seen.ExceptWith(before);
         return seen;
     }
 
@@ -29,6 +31,7 @@ public class SaunaTests
     public void ScoopOverTheStovePoursDropsEverySpawnRateUntilItLeaves()
     {
         Play.Sauna();
+        EffectManager.Instance.maxBlackness = 1; // no restart from the heat while it pours
         var other = new GameObject("Ladle");
         other.transform.position = GameObject.Find("Stove").transform.position;
         other.AddComponent<BoxCollider>();
@@ -37,6 +40,13 @@ public class SaunaTests
         GameObject.Destroy(other);
 
         Play.HandOverStove();
+        Assert.InRange(DropsOver(2).Count, 7, 9);
+        // Out and straight back in, within one wait: still one drop each spawnRate.
+        var scoop = GameObject.Find("scoop").transform;
+        var over = scoop.position;
+        scoop.position = over + new Vector3(0, 20, 0);
+        Engine.Frame();
+        scoop.position = over;
         Assert.InRange(DropsOver(2).Count, 7, 9);
         Play.HandLow();
         Engine.Run(1);
