@@ -150,10 +150,10 @@ public class PlayerManager : MonoBehaviour
         }
 
 
-        // While no head is found, a new FindHead coroutine starts every frame, on top of the one
-        // Start launched.
+        // While no head is found, FindHead starts again every frame, in place of the one running.
         if (HeadObject == null)
         {
+            StopAllCoroutines();
             StartCoroutine(FindHead());
         }
     }
