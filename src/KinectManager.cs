@@ -131,9 +131,9 @@ public class KinectManager : MonoBehaviour
         // Process
         if (sanity)
         {
-            Vector3 head = GameObject.Find(JointType.ShoulderLeft.ToString()).transform.position;
-            head.z = 0.0f;
-            return head;
+            Vector3 shoulderLeft = GameObject.Find(JointType.ShoulderLeft.ToString()).transform.position;
+            shoulderLeft.z = 0.0f;
+            return shoulderLeft;
         }
         return Vector3.zero;
     }
@@ -146,9 +146,9 @@ public class KinectManager : MonoBehaviour
         // Process
         if (sanity)
         {
-            Vector3 head = GameObject.Find(JointType.ShoulderRight.ToString()).transform.position;
-            head.z = 0.0f;
-            return head;
+            Vector3 shoulderRight = GameObject.Find(JointType.ShoulderRight.ToString()).transform.position;
+            shoulderRight.z = 0.0f;
+            return shoulderRight;
         }
         return Vector3.zero;
     }
@@ -161,9 +161,9 @@ public class KinectManager : MonoBehaviour
         // Process
         if (sanity)
         {
-            Vector3 head = GameObject.Find(JointType.SpineMid.ToString()).transform.position;
-            head.z = 0.0f;
-            return head;
+            Vector3 spineMid = GameObject.Find(JointType.SpineMid.ToString()).transform.position;
+            spineMid.z = 0.0f;
+            return spineMid;
         }
         return Vector3.zero;
     }
