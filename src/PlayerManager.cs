@@ -102,7 +102,7 @@ public class PlayerManager : MonoBehaviour
 
         if (GameObject.Find(JointType.HandTipLeft.ToString()) != null)
         {
-            Vector3 neckPositionInWorldSpace = GameObject.Find(JointType.SpineBase.ToString()).transform.position;
+            Vector3 spineBasePositionInWorldSpace = GameObject.Find(JointType.SpineBase.ToString()).transform.position;
             
             bottleToNeckDistance = Vector3.Distance(bottle.transform.position, GameObject.Find(JointType.Neck.ToString()).transform.position);
 
@@ -117,7 +117,7 @@ public class PlayerManager : MonoBehaviour
             // spine base.
             if ( bottleToNeckDistance < 4f)
             {
-                bottleDirection = bottle.transform.position - neckPositionInWorldSpace;
+                bottleDirection = bottle.transform.position - spineBasePositionInWorldSpace;
             }
             else
             {
