@@ -35,17 +35,16 @@ public class Kivi : MonoBehaviour {
 
     public void AffectStoneColor()
     {
-        float tempInGradient = gameObject.transform.GetComponent<Kivi>().temperature;
         // The temperature goes straight into the red channel, so values above 1 only brighten the
         // emission further.
-        gameObject.GetComponent<MeshRenderer>().material.SetColor("_EmissionColor", new Color(tempInGradient, 0f, 0f, 1f));
+        gameObject.GetComponent<MeshRenderer>().material.SetColor("_EmissionColor", new Color(temperature, 0f, 0f, 1f));
     }
 
     void Steam(GameObject go)
     {
         SoundEffect.se.Steam();
 
-        GameObject water = (GameObject)Instantiate(SaunaManager._instance.waterPs, go.transform.position, Quaternion.identity);
+        GameObject water = Instantiate(SaunaManager._instance.waterPs, go.transform.position, Quaternion.identity);
         water.transform.GetChild(0).GetComponent<ParticleSystem>().Play();
         water.transform.GetChild(1).GetComponent<ParticleSystem>().Play();
         // Steam destroys the drop, so it must come after everything that reads from the drop.

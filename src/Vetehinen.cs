@@ -98,7 +98,7 @@ public class Vetehinen : MonoBehaviour
         // hit that plays both.
         if (other.transform.tag == "env")
         {
-            GameObject water = (GameObject)Instantiate(SaunaManager._instance.waterPs, transform.position, Quaternion.identity);
+            GameObject water = Instantiate(SaunaManager._instance.waterPs, transform.position, Quaternion.identity);
             water.transform.GetChild(1).GetComponent<ParticleSystem>().Play();
             Destroy(gameObject);
         }
