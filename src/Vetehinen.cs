@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
 
 public class Vetehinen : MonoBehaviour
 {
@@ -19,7 +18,6 @@ public class Vetehinen : MonoBehaviour
 
 	void Start ()
 	{
-	    Collider[] auditioners = Physics.OverlapSphere(this.transform.position, radius);
         rb = GetComponent<Rigidbody>();
 	}
 	
@@ -34,18 +32,18 @@ public class Vetehinen : MonoBehaviour
             // 256 is the layer mask for layer 8. The cheap CheckSphere runs first, and
             // OverlapSphere only runs on a hit.
             if (!scanning && Physics.CheckSphere(transform.position, radius, 256))
-            ScanPerifer();
+            ScanPeriphery();
         }
 	}
 
-    void ScanPerifer()
+    void ScanPeriphery()
     {
         scanning = true;
-        Collider[] auditioners = Physics.OverlapSphere(this.transform.position, radius, 256);
-        if (auditioners.Length == 1)
-            SetToTarget(auditioners[0].transform);
-        else if(auditioners.Length > 1 )
-            SetToTarget(DistanceCheck(auditioners));                
+        Collider[] candidates = Physics.OverlapSphere(this.transform.position, radius, 256);
+        if (candidates.Length == 1)
+            SetToTarget(candidates[0].transform);
+        else if(candidates.Length > 1 )
+            SetToTarget(DistanceCheck(candidates));                
             
         scanning = false;
     }
@@ -58,17 +56,17 @@ public class Vetehinen : MonoBehaviour
     /// <summary>
     /// Returns the farthest collider, not the nearest; ties keep the earlier one.
     /// </summary>
-    Transform DistanceCheck(Collider[] auditioners)
+    Transform DistanceCheck(Collider[] candidates)
     {
-        Transform farthest = auditioners[0].transform;
-        float dist = Vector3.Distance(transform.position, auditioners[0].transform.position);
-        for(int i = 1; i < auditioners.Length; i++)
+        Transform farthest = candidates[0].transform;
+        float dist = Vector3.Distance(transform.position, candidates[0].transform.position);
+        for(int i = 1; i < candidates.Length; i++)
         {
-            float x = Vector3.Distance(transform.position, auditioners[i].transform.position);
-            if (dist<x)
+            float distance = Vector3.Distance(transform.position, candidates[i].transform.position);
+            if (dist<distance)
             {
-                farthest = auditioners[i].transform;
-                dist = x;
+                farthest = candidates[i].transform;
+                dist = distance;
             }
         }
         return farthest;
@@ -76,17 +74,17 @@ public class Vetehinen : MonoBehaviour
 
     void TargetCheck()
     {
-        float x = Vector3.Distance(transform.position, target.position);
+        float distance = Vector3.Distance(transform.position, target.position);
         // Past distanceLimit the target is dropped, and a rescan happens on the next frame.
-        if (distanceLimit < x)
+        if (distanceLimit < distance)
         {
             target = null;
         }
-        else if (tooCloseDist >= x)
+        else if (tooCloseDist >= distance)
         {
             tooClose = true;
         }
-        else if (tooCloseDist < x)
+        else if (tooCloseDist < distance)
         {
             tooClose = false;
         }

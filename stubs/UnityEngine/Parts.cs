@@ -125,5 +125,3 @@ namespace UnityEngine.VR
         public static void Recenter() { }
     }
 }
-
-namespace UnityEngine.AI { }
