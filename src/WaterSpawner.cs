@@ -18,16 +18,11 @@ public class WaterSpawner : MonoBehaviour
     IEnumerator SpawnWater()
     {
         spawnWater = true;
-        int spawned = 0;
-        Vector3 spawn = Vector3.zero;
         print("Triggered, wait for a second");
         
         while (spawnWater)
         {
-            spawn = spawnPoint.position;
-
-            Instantiate(waterPrefab, spawn, Quaternion.identity);
-            spawned++;
+            Instantiate(waterPrefab, spawnPoint.position, Quaternion.identity);
 
             // spawnRate is the number of seconds between drops, not drops per second.
             yield return new WaitForSeconds(spawnRate);
