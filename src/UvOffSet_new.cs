@@ -21,7 +21,7 @@ public class UvOffSet_new : MonoBehaviour {
     void OffSetting()
     {
         #region float conversion
-        MeshRenderer test = GetComponent<MeshRenderer>();
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
         
 
         #region switch statement
@@ -45,15 +45,15 @@ public class UvOffSet_new : MonoBehaviour {
 
                 // The offset is written relative to resetValue, so a wrap jumps back to plus or
                 // minus 1.
-                test.material.SetTextureOffset("_BumpMap", new Vector2(resetValue - offset, 0));
-                test.material.SetTextureOffset("_DetailNormalMap", new Vector2(resetValue + offset, 0));
+                meshRenderer.material.SetTextureOffset("_BumpMap", new Vector2(resetValue - offset, 0));
+                meshRenderer.material.SetTextureOffset("_DetailNormalMap", new Vector2(resetValue + offset, 0));
 
                 // Wrapping at plus or minus 2 keeps the offset from growing forever. At the
                 // default speed, that takes 80 s.
                 if (offset > 2 || offset < -2)
                 {
-                    test.material.SetTextureOffset("_BumpMap", new Vector2(resetValue, 0));
-                    test.material.SetTextureOffset("_DetailNormalMap", new Vector2(resetValue, 0));
+                    meshRenderer.material.SetTextureOffset("_BumpMap", new Vector2(resetValue, 0));
+                    meshRenderer.material.SetTextureOffset("_DetailNormalMap", new Vector2(resetValue, 0));
                     offset = 0;
                 }
                 break;
@@ -72,10 +72,10 @@ public class UvOffSet_new : MonoBehaviour {
                     }
                 #endregion
                 
-                test.material.SetTextureOffset("_MainTex", new Vector2(0, resetValue - offset));
+                meshRenderer.material.SetTextureOffset("_MainTex", new Vector2(0, resetValue - offset));
                 if (offset > 2 || offset < -2)
                 {
-                    test.material.SetTextureOffset("_MainTex", new Vector2(0, resetValue));
+                    meshRenderer.material.SetTextureOffset("_MainTex", new Vector2(0, resetValue));
                     offset = 0;
                 }
                 break;
